@@ -11,6 +11,8 @@ namespace Ferramentas
         public string DNS { get ; set; }
         public string senha { get; set; }
         public double intervaloVerificacaoMilisegundos { get; set; }
+        public string urlVerificacaoIP { get; set; }
+        public string urlAtualizacaoDNS { get; set; }
         
     }
 }

@@ -8,10 +8,10 @@ namespace Ferramentas
         public delegate void AtualizadorDNS(StatusDNS e);
         public static event AtualizadorDNS atualizadorDNSevent;
 
-        public static string GetIPAddress()
+        public static string GetIPAddress(string url)
         {
             String address = ""; // contains the ip address
-            WebRequest request = WebRequest.Create("http://checkip.dyndns.org/");
+            WebRequest request = WebRequest.Create(url);
             using (WebResponse response = request.GetResponse())
             using (System.IO.StreamReader stream = new System.IO.StreamReader(response.GetResponseStream()))
             {
@@ -29,9 +29,7 @@ namespace Ferramentas
         {
             if (status != null)
             {
-                // Throws NullReferenceException when no listener has subscribed to
-                // atualizadorDNSevent.
-                atualizadorDNSevent(status);
+                atualizadorDNSevent?.Invoke(status);
             }
         }
     }

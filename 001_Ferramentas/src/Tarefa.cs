@@ -11,6 +11,9 @@ namespace Ferramentas
         private string DNS;
         private string senha;
         private double intervalo; 
+        // Addresses of the IP-check and update services; Configuracoes.json may point them elsewhere.
+        private string urlVerificacaoIP = "http://checkip.dyndns.org/";
+        private string urlAtualizacaoDNS = "https://dyn.dns.he.net/nic/update";
 
         private string IP;
 
@@ -28,6 +31,8 @@ namespace Ferramentas
                 DNS = configuracoes.DNS;
                 senha = configuracoes.senha;
                 intervalo = configuracoes.intervaloVerificacaoMilisegundos;
+                urlVerificacaoIP = configuracoes.urlVerificacaoIP ?? urlVerificacaoIP;
+                urlAtualizacaoDNS = configuracoes.urlAtualizacaoDNS ?? urlAtualizacaoDNS;
             }
             catch (Exception ex)
             {
@@ -52,11 +57,11 @@ namespace Ferramentas
 
         public async System.Threading.Tasks.Task<string> atualizaDNS()
         {
-            IP = Funcoes.GetIPAddress();
+            IP = Funcoes.GetIPAddress(urlVerificacaoIP);
 
             // Every value is escaped so characters like & or = cannot break the query string; a
             // null becomes an empty parameter.
-            string url = "https://dyn.dns.he.net/nic/update?hostname=" + Uri.EscapeDataString(DNS ?? "") + "&password=" + Uri.EscapeDataString(senha ?? "") + "&myip=" + Uri.EscapeDataString(IP ?? "");
+            string url = urlAtualizacaoDNS + "?hostname=" + Uri.EscapeDataString(DNS ?? "") + "&password=" + Uri.EscapeDataString(senha ?? "") + "&myip=" + Uri.EscapeDataString(IP ?? "");
             HttpClient httpclient = new HttpClient();
             string content = await httpclient.GetStringAsync(url);
             Console.WriteLine(content);

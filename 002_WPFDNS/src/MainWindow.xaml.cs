@@ -114,14 +114,14 @@ namespace WPFDNS
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void btAtualizar_Click(object sender, RoutedEventArgs e)
+        private async void btAtualizar_Click(object sender, RoutedEventArgs e)
         {
 
             btAtualizar.IsEnabled = false;
         
             try
             {
-                var task = tarefa.atualizaDNS();
+                await tarefa.atualizaDNS();
 
 
             }
