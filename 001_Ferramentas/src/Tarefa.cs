@@ -48,9 +48,9 @@ namespace Ferramentas
             // Stopping the timer while the interval is changed keeps ticks from overlapping.
             timer.Stop();
             timer.Interval = intervalo;
-            // Not awaited, so the timer restarts before the update finishes, and its exceptions
-            // are not observed here.
-            atualizaDNS();
+            // Not awaited, so the timer restarts before the update finishes; a failure reaches the
+            // listeners as the status, in place of the service's answer.
+            atualizaDNS().ContinueWith(t => Funcoes.atualizadorDNS(new StatusDNS { Status = "Erro au atualizar! Motivo: " + t.Exception.InnerException.Message, IP = IP, DNS = DNS }), System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
             timer.Start();
 
         }
@@ -62,7 +62,7 @@ namespace Ferramentas
             // Every value is escaped so characters like & or = cannot break the query string; a
             // null becomes an empty parameter.
             string url = urlAtualizacaoDNS + "?hostname=" + Uri.EscapeDataString(DNS ?? "") + "&password=" + Uri.EscapeDataString(senha ?? "") + "&myip=" + Uri.EscapeDataString(IP ?? "");
-            HttpClient httpclient = new HttpClient();
+            using HttpClient httpclient = new HttpClient();
             string content = await httpclient.GetStringAsync(url);
             Console.WriteLine(content);
             StatusDNS status = new StatusDNS();
