@@ -87,10 +87,7 @@ namespace WPFDNS
             {
                 // Controls may only be touched on the window's own thread. Invoke runs the block
                 // there and waits for it to finish.
-                System.Windows.Threading.Dispatcher Dispachar = telaPrincipal.Dispatcher;
-
-
-                Dispachar.Invoke(new Action(() =>
+                telaPrincipal.Dispatcher.Invoke(new Action(() =>
 
                 {
                     // "G" gives the short date and long time in the current culture.
