@@ -32,7 +32,7 @@ namespace WPFDNS
             notifyIcon = new NotifyIcon();
             notifyIcon.Visible = true;
             //Aqui é o arquivo do icone da bandeja
-            notifyIcon.Icon = new Icon(@"Resources//dns 24x24.ico");
+            notifyIcon.Icon = new Icon(@"Resources\dns 24x24.ico");
         
             //Aqui é o texto que aparece quando passa o mouse em cima do icone
             notifyIcon.Text = "DNS Drarazo";
