@@ -3,7 +3,7 @@ using System.Windows;
 namespace WPFDNS
 {
     /// <summary>
-    /// Interação lógica para App.xam
+    /// Interação lógica para App.xaml
     /// </summary>
     public partial class App : Application
     {
